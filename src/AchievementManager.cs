@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Shows one achievement popup at a time for 3 seconds; an unlock arriving while one is showing is
+/// retried after the remaining time plus 0.3 seconds.
+/// </summary>
+public class AchievementManager 
+{
+	#region private variables 
+
+	private bool UnlockAchievement = false;
+	private string localizedString;
+	private AudioClip soundAchievements;
+	private bool achievementUnlocked;
+	private float timeleft = 3f;
+	private int NumberAchievementTmp = -1;
+	private TimerClass checkIntervalTimer = new TimerClass();
+	
+	private GameUI gameUI;
+	#endregion
+	
+	#region public variables
+	public List<AchievementsOffline> achievementOffline = new List<AchievementsOffline>();	
+	#endregion
+
+	#region functions
+
+	public void InitAchievements()
+	{	
+		checkIntervalTimer.E_EvntTimerClassCompleted+= TimerEndCheckStatusInterval;
+		soundAchievements = Resources.Load("Audio/soundAchievement")as AudioClip;
+		SoundManager.instance.LoadSound(soundAchievements, 0.7f, false);
+		
+		switch (RootManager.Instance.globalLanguage) 
+		{
+			case LanguageType._ENGLISH:
+				localizedString = "Achievement unlocked";
+				break;
+			case LanguageType._CATALAN:
+				localizedString = "Assoliment desbloquejat";
+				break;
+			case LanguageType._SPANISH:
+				localizedString = "Logro desbloqueado";
+				break;
+			default:
+				localizedString = "Achievement unlocked";
+				break;
+		}
+		
+	}
+	
+	private void UpdateAchievementsLanguage()
+	{
+		switch (RootManager.Instance.globalLanguage) 
+		{
+			case LanguageType._ENGLISH:
+					localizedString = "Achievement unlocked";
+					break;
+			case LanguageType._CATALAN:
+					localizedString = "Assoliment desbloquejat";
+					break;
+			case LanguageType._SPANISH:
+					localizedString = "Logro desbloqueado";
+					break;
+			default:
+				localizedString = "Achievement unlocked";
+					break;
+		}
+	}
+	
+	public void ReadAchievementsFile(Action<bool> callback) 
+	{
+		achievementOffline.Clear();
+		// The file name carries the language extension, so each language has its own file.
+		string fileAchievements = "Achievements" + RootManager.Instance.languageManager.ReturnLanguageExtension();
+		TextAsset text = Resources.Load("GameTextAssets/Text/" + fileAchievements, typeof(TextAsset)) as TextAsset;
+		if (text == null)
+		{
+			Debug.LogError("Could not find file in Resources TextFiles/ folder: " + fileAchievements);
+			callback(false);
+			return;
+		}
+
+		string json = text.text;
+		Hashtable eachTextHashtable = (Hashtable)MiniJSON.jsonDecode(json);
+		Hashtable achievementSelected = (Hashtable)eachTextHashtable["AchievementsList"];
+		
+		foreach(DictionaryEntry level in achievementSelected)
+		{
+			Hashtable levelData = (Hashtable)((Hashtable)level.Value)["AchievementProperties"];
+			AchievementsOffline ach = new AchievementsOffline();	
+			ach.theID = int.Parse(levelData["id"].ToString());
+			ach.theTitle = levelData["TitleToRead"].ToString();
+			ach.theDescription = levelData["Description"].ToString(); 
+			ach.theImagePath = levelData["ImageName"].ToString();
+			ach.unlocked  = 0;
+			achievementOffline.Add(ach);
+			ach = null;
+		}
+		
+		callback(true);
+	}
+	
+	public void UpdateAchievementsTranslation()
+	{
+		if (achievementOffline != null)
+		{
+			string fileAchievements = "Achievements" + RootManager.Instance.languageManager.ReturnLanguageExtension();
+			TextAsset text = Resources.Load("GameTextAssets/Text/" + fileAchievements, typeof(TextAsset)) as TextAsset;
+			if (text == null)
+			{
+				Debug.LogError("Could not find file in Resources GameTextAssets/Texts folder: " + fileAchievements);
+				return;
+			}
+			
+			UpdateAchievementsLanguage();
+
+			string json = text.text;
+			Hashtable eachTextHashtable = (Hashtable)MiniJSON.jsonDecode(json);
+			Hashtable achievementSelected = (Hashtable)eachTextHashtable["AchievementsList"];
+				
+			int internalCount = 0;
+			foreach(DictionaryEntry level in achievementSelected)
+			{
+				Hashtable levelData = (Hashtable)((Hashtable)level.Value)["AchievementProperties"];	
+				AchievementsOffline ach = new AchievementsOffline();	
+				//validate the id first:
+				ach.theID = int.Parse(levelData["id"].ToString());
+				ach.theTitle = levelData["TitleToRead"].ToString();
+				ach.theDescription = levelData["Description"].ToString(); 
+				//validate that the ID is the same as the one recollected	
+				if (achievementOffline[internalCount].theID == ach.theID)
+				{
+					achievementOffline[internalCount].theTitle = ach.theTitle;
+					achievementOffline[internalCount].theDescription = ach.theDescription;
+				}
+				internalCount += 1;
+				ach = null;
+			}
+		}
+		else
+		{
+			Debug.Log("list empty");
+		}
+	}
+ 
+	
+	public void SetGameUI(string theName)
+	{
+		gameUI = GameObject.FindGameObjectWithTag(theName).GetComponent<GameUI>();
+	}
+	
+	
+	void TimerEndCheckStatusInterval(int theID, int theObjectID)
+	{
+		// Timer object ID 2 posts the held unlock; other IDs try the delayed path.
+		if (theObjectID == 2)
+		{
+			AchievementUnlock(NumberAchievementTmp);
+		}
+		else
+		{
+			UnlockAchievementDelayed();
+		}
+		checkIntervalTimer.StartStopTimer(false, -1, -1);
+	}
+	
+	void UnlockAchievementDelayed()
+	{
+		if (achievementUnlocked)
+		{
+			achievementUnlocked = false;
+			Debug.Log(timeleft);
+			checkIntervalTimer.waitingTime = timeleft + 0.3f;
+			checkIntervalTimer.StartStopTimer(true, 1, 2);
+		}
+	}
+	
+	public int GetUnlockedAchievement(int number)
+	{
+		return achievementOffline[number].unlocked;
+	}
+	
+	void PostAchievementOffline(int number)
+	{
+		achievementOffline[number].unlocked = 1;
+		DrawAchievement(localizedString, achievementOffline[number].theTitle);
+	}
+	
+	public void AchievementUnlock(int number)
+	{
+		// Only the latest requested number is kept, so several unlocks during one popup leave just
+		// the last one pending.
+		NumberAchievementTmp = number;
+		if(!achievementUnlocked)
+		{
+			achievementUnlocked = true;
+
+			PostAchievementOffline(number);
+		}
+		else
+		{
+			checkIntervalTimer.waitingTime = timeleft + 0.3f;
+			checkIntervalTimer.StartStopTimer(true, 1, 1);
+		}
+	}
+	
+	public void HideDrawAchievement()
+	{
+		UnlockAchievement = false;
+		timeleft = 3f;
+		gameUI.HideDrawAchievement();
+	}
+	
+	public void DrawAchievement(string text11, string text22)
+	{
+		SoundManager.instance.PlaySound(soundAchievements, 0.7f);
+		
+		UnlockAchievement = true;
+		gameUI.DrawAchievement(text11, text22);
+	}
+
+	public void Update()
+	{
+		checkIntervalTimer.UpdateTimer();
+		
+		if (UnlockAchievement)
+		{
+			timeleft -= Time.deltaTime;	
+		}
+		
+		// Reaching zero hides the popup and resets the 3-second countdown for the next one.
+		if (timeleft <= 0)
+		{
+			timeleft = 3f;
+			HideDrawAchievement();
+		}
+	}
+	#endregion
+}
