@@ -1,0 +1,7 @@
+public enum EntityStates
+{
+	Idle,
+	Walking,
+	Dying,
+	Dead
+}
