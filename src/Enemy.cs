@@ -539,6 +539,8 @@ public class Enemy : MonoBehaviour
 			}
 			
 			tr.position = assignedPathWP.GetNextWaypointByID(0).position;
+			// A reused enemy starts its new path at rest, not with the last path's direction.
+			movementDirection = Vector3.zero;
 			tr.eulerAngles = newrotation;
 		}
 		else
@@ -642,7 +644,7 @@ public class Enemy : MonoBehaviour
 				// accumulates every time the enemy is reused.
 				if (IsEvenNumberOrOdd(4, waveID) == true)
 				{
-					healthEnemy.SetNewHealth(healthEnemy.GetHealth() + 10);
+					healthEnemy.SetNewHealth(healthEnemy.health + 10);
 				}
 			}
 			break;
@@ -658,7 +660,7 @@ public class Enemy : MonoBehaviour
 					// Random.Next excludes the upper bound, so these waves get speed 10 to 15 and
 					// the others 10 to 14.
 					newSpeed = RootManager.Instance.randomGenerator.Next(upperLimitChangeSpeed, lowerLimitChangeSpeed + 1);
-					healthEnemy.SetNewHealth(healthEnemy.GetHealth() + 10);
+					healthEnemy.SetNewHealth(healthEnemy.health + 10);
 				}
 				else
 				{
