@@ -153,7 +153,7 @@ static class Scenes
 		// The achievements list: a template row (icon, lock, description) copied once a row.
 		GameObject achievementsPanel = Node("AchievementsPanel", null, -4000, 0);
 		achievements.achievementsTween = Tween<TweenPosition>(achievementsPanel, ui, null);
-		achievements.titleLbl = Label("AchievementsTitle", achievementsPanel, 0, 145);
+		achievements.titleLbl = Label("AchievementsTitle", achievementsPanel, 0, 145, "Achievements");
 		achievements.titleAnchor = AnchorOf(achievements.titleLbl);
 		achievements.closeButtonAnchor = Node("CloseButton", achievementsPanel, 200, 145).AddComponent<UIAnchor>();
 		achievements.centerAnchor = achievementsPanel.AddComponent<UIAnchor>();
