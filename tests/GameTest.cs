@@ -1,3 +1,4 @@
+global using Foe = (string name, int x, int y, int health);
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,26 +51,34 @@ public abstract class GameTest : IDisposable
 	/// <summary>
 	/// The live enemies on the screen: class, x, y and health.
 	/// </summary>
-	protected static List<(string name, int x, int y, int health)> Enemies(string screen = null)
+	protected static List<Foe> Enemies(string screen = null)
 	{
 		return Regex.Matches(screen ?? Do("show"), @"enemy (\w+) \w+ at (-?\d+) (-?\d+) health (\d+)")
-			.Select(m => (m.Groups[1].Value, int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value)))
-			.Where(e => e.Item2 > -20 && e.Item2 < 500 && e.Item3 > -20 && e.Item3 < 340).ToList();
-	}
-
-	protected static void Tap((string name, int x, int y, int health) enemy)
-	{
-		Do("tap " + Math.Clamp(enemy.x, 0, 480) + " " + Math.Clamp(enemy.y, 0, 320));
+			.Select(m => (m.Groups[1].Value, int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value))).ToList();
 	}
 
 	/// <summary>
-	/// Waits in steps of 0.1 s until the screen shows the text, tapping the enemies that `kill`
-	/// picks; gives that screen, or the last one.
+	/// A tap on the screen where the enemy is, when some of it is on the screen.
 	/// </summary>
-	protected static string WaitFor(string text, Func<(string name, int x, int y, int health), bool> kill = null, float seconds = 60)
+	protected static void Tap(Foe enemy)
+	{
+		if (enemy.x >= -20 && enemy.x <= 500 && enemy.y >= -20 && enemy.y <= 340)
+			Do("tap " + Math.Clamp(enemy.x, 0, 480) + " " + Math.Clamp(enemy.y, 0, 320));
+	}
+
+	/// <summary>
+	/// Waits in steps of 0.1 s, for 60 s at most, until the screen shows the text, tapping the
+	/// enemies that `kill` picks; gives that screen, or the last one.
+	/// </summary>
+	protected static string WaitFor(string text, Func<Foe, bool> kill = null)
+	{
+		return WaitFor(screen => screen.Contains(text), kill);
+	}
+
+	protected static string WaitFor(Func<string, bool> until, Func<Foe, bool> kill = null)
 	{
 		string screen = Do("show");
-		for (int step = 0; step < seconds * 10 && !screen.Contains(text); step++)
+		for (int step = 0; step < 600 && !until(screen); step++)
 		{
 			foreach (var enemy in Enemies(screen).Where(kill ?? (e => false)))
 				Tap(enemy);
@@ -78,7 +87,7 @@ public abstract class GameTest : IDisposable
 		return screen;
 	}
 
-	protected static bool All((string name, int x, int y, int health) enemy)
+	protected static bool All(Foe enemy)
 	{
 		return true;
 	}
