@@ -1,0 +1,55 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class SlipTests : GameTest
+{
+	[Fact]
+	public void ASecondGameStartsFromZero()
+	{
+		Boot();
+		StartLevel(1);
+		WaitFor("Score 10", e => e.name == "Ant");
+		Do("press PauseGame", "press ExitGame", "wait 1");
+		StartLevel(1);
+		Assert.Contains("Score 10", WaitFor(screen => Regex.IsMatch(screen, "Score [1-9]"), e => e.name == "Ant"));
+		Assert.Equal(10, RootManager.Instance.GetScore());
+	}
+
+	[Fact]
+	public void ATapCountsBesideAFingerRestingOnTheScreen()
+	{
+		Boot();
+		StartLevel(1);
+		Foe ant = Enemies(WaitFor(screen => Enemies(screen).Any(e => e.name == "Ant" && e.x > 0 && e.x < 480))).First();
+		EngineHost.SetTouches(new Touch { phase = TouchPhase.Stationary, position = new Vector2(240, 10) },
+			new Touch { phase = TouchPhase.Began, position = new Vector2(ant.x, ant.y) });
+		EngineHost.Frame();
+		EngineHost.SetTouches();
+		Assert.Equal(50, Enemies().First().health);
+	}
+
+	[Fact]
+	public void ANewHighScoreIsSaved()
+	{
+		Boot();
+		RootManager.Instance.GlobalScore = 40;
+		RootManager.Instance.CanAddNewScore();
+		RootManager.Instance.OpenKeyboard();
+		RootManager.Instance.gameInMenus = true;
+		Do("type Zoe");
+		Boot();
+		Assert.Contains("Scores\n  Zoe\n  40\n", Do("wait 2", "press OpenLeaderBoards", "wait 1", "show"));
+	}
+
+	[Fact]
+	public void ReusedEnemiesComeBackWithTheirRaiseAndFlyTheirPath()
+	{
+		Boot();
+		StartLevel(1);
+		WaitFor("Get ready 2", e => e.name == "Ant");
+		Assert.Equal(110, Enemies(WaitFor("enemy Ant")).Single().health);
+		Assert.Contains("Get ready 4", WaitFor("Get ready 4", All));
+	}
+}
