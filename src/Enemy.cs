@@ -457,11 +457,11 @@ public class Enemy : MonoBehaviour
 				for (int i = 0; i < Input.touchCount; i++)
 				{
 					Touch touch = Input.GetTouch (i);
-					// Only touches that just began count; the loop stops at the first touch in any
-					// other phase, so later touches in the list are not checked this frame.
+					// Only touches that just began count; a touch in any other phase, such as a
+					// finger resting on the screen, is passed over.
 					if (touch.phase != TouchPhase.Began) 
 					{
-						break;
+						continue;
 					}
 
 					Ray shootRayCharacter = theCamera.ScreenPointToRay (touch.position);

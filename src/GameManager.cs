@@ -32,7 +32,7 @@ public class GameManager : MonoBehaviour {
 		this.waveManager.E_EvntSentEnemyDead += UpdateScoreUI;
 		this.waveManager.E_EvntWaveLevelComplete += UpdateEndWave;
 		this.waveManager.E_EvntWaveEnemyHitPicnic += UpdateHitPicnic;
-		RootManager.Instance.SetScore(0);
+		RootManager.Instance.GlobalScore = 0;
 		switch(RootManager.Instance.currentLevelNumber){
 		case 1:
 			backgroundSprite.spriteId = backgroundSprite.GetSpriteIdByName("level1");
@@ -185,7 +185,7 @@ public class GameManager : MonoBehaviour {
 
 	private void RestartLevel(){
 		RestartValues();
-		RootManager.Instance.SetScore(0);
+		RootManager.Instance.GlobalScore = 0;
 		waveManager.RestartWave();
 	}
 

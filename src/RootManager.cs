@@ -145,7 +145,7 @@ public class RootManager : MonoBehaviour {
 	private void SetTotalScore() {
 		scoreTableMngr.UpdateScoreTable(TotalScore, inputFromKeyboard,
 		                                (bool success) => { 
-			if (success) { }
+			if (success) { SavePreferences(); }
 		});
 	}
 
