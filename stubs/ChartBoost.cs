@@ -38,8 +38,11 @@ public static class ChartBoostAndroidManager
 {
 	public static event Action didShowMoreAppsEvent;
 	public static event Action didCloseMoreAppsEvent;
+	// No interstitial is ever shown, so these two are never raised.
+#pragma warning disable CS0067
 	public static event Action<string> didShowInterstitialEvent;
 	public static event Action<string> didFinishInterstitialEvent;
+#pragma warning restore CS0067
 	public static event Action<string> didFailToLoadInterstitialEvent;
 
 	internal static void FailToLoadInterstitial(string location)
