@@ -19,7 +19,13 @@ public static class Host
 		Start();
 		string line;
 		while ((line = input.ReadLine()) != null)
-			output.Write(Command(line));
+		{
+			try { output.Write(Command(line)); }
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException)
+			{
+				Console.Error.WriteLine("cannot do here: " + line);
+			}
+		}
 	}
 
 	/// <summary>
