@@ -119,6 +119,8 @@ public static class Host
 		StringBuilder sounds = new StringBuilder();
 		foreach (GameObject go in EngineHost.Objects)
 		{
+			if (!go.activeInHierarchy)
+				continue;
 			Vector3 position = go.transform.position;
 			bool onScreen = Math.Abs(position.x) <= 240 && Math.Abs(position.y) <= 160;
 			UILabel label = go.GetComponent<UILabel>();
@@ -127,8 +129,6 @@ public static class Host
 			tk2dSprite sprite = go.GetComponent<tk2dSprite>();
 			Enemy enemy = go.GetComponent<Enemy>();
 			AudioSource source = go.GetComponent<AudioSource>();
-			if (!go.activeInHierarchy)
-				continue;
 			if (label != null && label.enabled && label.alpha > 0 && onScreen && label.text != string.Empty)
 				screen.Append("  " + label.text + "\n");
 			if (checkbox != null && onScreen)

@@ -100,13 +100,14 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = 1f / Application.targetFrameRate;
 			Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			foreach (Behaviour script in LiveScripts())
+			List<Behaviour> scripts = LiveScripts();
+			foreach (Behaviour script in scripts)
 				if (!script.started && Live(script))
 				{
 					script.started = true;
 					Call(script, "Start", null);
 				}
-			foreach (Behaviour script in LiveScripts())
+			foreach (Behaviour script in scripts)
 				if (script.started && Live(script))
 					Call(script, "Update", null);
 			RunInvokes();
@@ -142,8 +143,8 @@ namespace UnityEngine
 		private static List<Behaviour> LiveScripts()
 		{
 			List<Behaviour> scripts = new List<Behaviour>();
-			foreach (GameObject go in objects.ToArray())
-				foreach (Component component in go.components.ToArray())
+			foreach (GameObject go in objects)
+				foreach (Component component in go.components)
 					if (component is Behaviour script)
 						scripts.Add(script);
 			return scripts;
