@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -101,7 +102,12 @@ public class MenuTests : GameTest
 	public void MoreGamesCallsTheAdServiceAndTheMenuStaysUsable()
 	{
 		Boot();
+		StringWriter log = new StringWriter();
+		TextWriter error = Console.Error;
+		Console.SetError(log);
 		Do("wait 2", "press OpenMoreGames");
+		Console.SetError(error);
+		Assert.Contains("ChartBoostAndroid.showMoreApps", log.ToString());
 		Assert.False(RootManager.Instance.gameInMenus);
 		Assert.Contains("Sounds", Do("press OpenOptions", "wait 1", "show"));
 	}
