@@ -156,16 +156,17 @@ public class AchievementManager
 	
 	void TimerEndCheckStatusInterval(int theID, int theObjectID)
 	{
-		// Timer object ID 2 posts the held unlock; other IDs try the delayed path.
+		checkIntervalTimer.StartStopTimer(false, -1, -1);
+		// Timer object ID 2 posts the held unlock and saves it; other IDs try the delayed path.
 		if (theObjectID == 2)
 		{
 			AchievementUnlock(NumberAchievementTmp);
+			RootManager.Instance.SavePreferences();
 		}
 		else
 		{
 			UnlockAchievementDelayed();
 		}
-		checkIntervalTimer.StartStopTimer(false, -1, -1);
 	}
 	
 	void UnlockAchievementDelayed()

@@ -52,4 +52,18 @@ public class SlipTests : GameTest
 		Assert.Equal(110, Enemies(WaitFor("enemy Ant")).Single().health);
 		Assert.Contains("Get ready 4", WaitFor("Get ready 4", All));
 	}
+
+	[Fact]
+	public void ASecondAchievementInASessionIsShownAndKept()
+	{
+		Boot();
+		StartLevel(1);
+		Assert.Contains("Achievement unlocked", WaitFor("Wave 5", All));
+		for (int wave = 6; wave <= 9; wave++)
+			WaitFor("Get ready " + wave, All);
+		Assert.Contains("Achievement unlocked", WaitFor("Wave 10", All));
+		Boot();
+		Assert.Contains("Achievements\n  Reach wave 5\n  Reach wave 10\n  [locked]\n  Reach wave 15",
+			Do("wait 2", "press OpenAchievements", "wait 1", "show"));
+	}
 }
