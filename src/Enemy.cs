@@ -369,8 +369,15 @@ public class Enemy : MonoBehaviour
 	void FollowWaypoints()
 	{	
 		// Step per frame is direction * speed * 0.25 * deltaTime; with speed 3 and a 100-unit gap,
-		// the first frame at 60 fps moves about 1.25 units.
-		tr.position -= movementDirection * movementSpeed * 0.5f * Time.deltaTime * 0.5f;
+		// the first frame at 60 fps moves about 1.25 units. A step that would pass the waypoint
+		// stops on it, so a long step cannot jump over the box that CheckDistance looks for.
+		Vector3 step = movementDirection * movementSpeed * 0.5f * Time.deltaTime * 0.5f;
+		Vector3 toWaypoint = tr.position - assignedPathWP.GetNextWaypointByID(currentWaypoint).position;
+		if (step.x * step.x + step.y * step.y > toWaypoint.x * toWaypoint.x + toWaypoint.y * toWaypoint.y)
+		{
+			step = toWaypoint;
+		}
+		tr.position -= step;
 		Vector3 theposition = tr.position;
 		// Depth follows height (z = y - 40) so lower sprites draw in front of higher ones.
 		theposition.z = tr.position.y - 40f;

@@ -193,8 +193,7 @@ public class GameManager : MonoBehaviour {
 		//Check si tiene un highscore
 		isGameover = true;
 		SoundManager.instance.PlaySound(RootManager.Instance.risaFinalSnd);
-		// The name keyboard opens only when the score beats the current top entry, not any table
-		// entry.
+		// The name keyboard opens when the score beats the lowest table entry.
 		if (!RootManager.Instance.CanAddNewScore()){
 			gameUI.GameOverMessage();
 		} else {

@@ -388,6 +388,9 @@ public class GameUI : MonoBehaviour
 
             score1P = 0;
             score2P = 0;       
+            scorePlayer1SoloLbl.text = RootManager.Instance.languageManager.TextStrings["Score"] + " 0";
+            scorePlayer1Lbl.text = RootManager.Instance.languageManager.TextStrings["Score"] + " 0";
+            scorePlayer2Lbl.text = RootManager.Instance.languageManager.TextStrings["Score"] + " 0";
         }
     }
 

@@ -42,7 +42,7 @@ public class Health : MonoBehaviour
 	/// </summary>
 	public void RemoveHealth(int _value)
 	{
-		_health -= _value;
+		_health = System.Math.Max(_health - _value, 0);
 		if (_health <= 0 && !isDead)
 		{
 			isDead = true;

@@ -52,8 +52,8 @@ public class LanguageManager{
 	}
 
 	/// <summary>
-	/// Tries "name_XX" first, then "name_EN". If both are missing the error is logged but
-	/// Filetexts.text is still read.
+	/// Tries "name_XX" first, then "name_EN". If both are missing the error is logged and the
+	/// dictionary comes back empty.
 	/// </summary>
 	private Dictionary<string, string> loadTextFileJSON(string filename){
 		Dictionary <string,string> dictionary_data = new Dictionary <string,string>();
@@ -68,6 +68,7 @@ public class LanguageManager{
 			Filetexts = Resources.Load("GameTextAssets/Text/"+rutafichero, typeof(TextAsset)) as TextAsset;
 			if(Filetexts == null){
 				Debug.LogError("Could not find file in Resources TextFiles/: "+ rutafichero);
+				return dictionary_data;
 			}
 		}
 		string jsonString = Filetexts.text;

@@ -154,7 +154,7 @@ public class RootManager : MonoBehaviour {
 	/// </summary>
 	public bool CanAddNewScore(){
 		TotalScore = GlobalScore;
-		if (TotalScore > scoreTableMngr.GetHighestScore()){
+		if (TotalScore > scoreTableMngr.GetLowestScore()){
 			return true;
 		}else{
 			return false;

@@ -73,4 +73,12 @@ public class ScoreTableManager {
 		int maxValueScore = FindMaxValue(scoreTable, x => x.score);
 		return maxValueScore;
 	}
+
+	/// <summary>
+	/// The lowest entry, the one a new score must beat to enter the table.
+	/// </summary>
+	public int GetLowestScore(){
+		int minValueScore = -FindMaxValue(scoreTable, x => -x.score);
+		return minValueScore;
+	}
 }

@@ -96,14 +96,15 @@ public class SoundManager : MonoBehaviour
 			Destroy(GO);
 		}
 		m_audio_player[_audio.name].clip = null;
-		// The key stays in the dictionary with a null value; later lookups for this clip get null.
-		m_audio_player[_audio.name] = null;
+		// The key is removed, so LoadSound can register the clip again.
+		m_audio_player.Remove(_audio.name);
 	}
 	/// <summary>
 	/// Pasa el audio al método FadeAudio
 	/// </summary>
 	public void StopAllMusic(){
-		for (int i = 0; i < m_audio_player.Count; i++)
+		// Backwards, since a sound that is not playing is removed at once.
+		for (int i = m_audio_player.Count - 1; i >= 0; i--)
 		{
 			var selectedaudio = m_audio_player[m_audio_player.Keys.ElementAt(i)].audio;
 			if (selectedaudio.isPlaying){

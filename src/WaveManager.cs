@@ -305,7 +305,7 @@ public class WaveManager : MonoBehaviour {
 
 	/// <summary>
 	/// Picks a random path index that differs from the last pick. The loop keeps drawing while the
-	/// drawn path's ID equals the remembered value.
+	/// drawn path's ID equals the remembered value; with a single path that path is taken again.
 	/// </summary>
 	int GetRandomPath()
     {
@@ -322,7 +322,7 @@ public class WaveManager : MonoBehaviour {
 				return selectedPath;
 			}
 		}
-        while(selectedFreePahtID == pathList[selectedPath].pathID);
+        while(selectedFreePahtID == pathList[selectedPath].pathID && pathList.Count > 1);
 
         return 0;
 	}

@@ -66,4 +66,53 @@ public class SlipTests : GameTest
 		Assert.Contains("Achievements\n  Reach wave 5\n  Reach wave 10\n  [locked]\n  Reach wave 15",
 			Do("wait 2", "press OpenAchievements", "wait 1", "show"));
 	}
+
+	[Fact]
+	public void AScoreBelowTheTopStillEntersTheTable()
+	{
+		Boot();
+		RootManager.Instance.GlobalScore = 12;
+		Assert.True(RootManager.Instance.CanAddNewScore());
+		RootManager.Instance.OpenKeyboard();
+		RootManager.Instance.gameInMenus = true;
+		Do("type Zoe");
+		Assert.Equal(new[] { "player1:25", "player1:20", "player1:15", "Zoe:12", "player1:10" },
+			RootManager.Instance.scoreTableMngr.GetTable().Select(row => row.name + ":" + row.score));
+	}
+
+	[Fact]
+	public void FliersReachThePicnicOnALevelsOnlyPath()
+	{
+		Boot();
+		StartLevel(1);
+		GameObject.Find("UI").GetComponent<GameManager>().waveManager.pathList.RemoveRange(1, 3);
+		Assert.Contains("Level failed", WaitFor("Level failed"));
+	}
+
+	[Fact]
+	public void FastFliersDoNotOvershootTheirWaypoints()
+	{
+		Boot();
+		StartLevel(1);
+		foreach (Enemy enemy in EngineHost.Objects.Select(go => go.GetComponent<Enemy>()).Where(e => e != null && e.enemyClass == EnemyClass.Fly))
+			enemy.movementSpeed = 72;
+		Assert.Contains("Level failed", WaitFor("Level failed"));
+	}
+
+	[Fact]
+	public void ADestroyedSoundPlaysAgainAndStoppingAllMusicStopsEverySound()
+	{
+		Boot();
+		Do("wait 2");
+		AudioClip music = RootManager.Instance.bgMusic;
+		SoundManager.instance.StopAndDestroySound(music, true);
+		SoundManager.instance.LoadSound(music, 0.7f, true);
+		SoundManager.instance.PlayMusic(music);
+		Assert.Contains("sound bgMusic volume 0.70", Do("show"));
+		SoundManager.instance.StopAllMusic();
+		Do("wait 1.5");
+		SoundManager.instance.StopAllMusic();
+		Assert.DoesNotContain("  sound ", Do("show"));
+		Assert.DoesNotContain(EngineHost.Objects, go => go.name.StartsWith("Audio2D_"));
+	}
 }
