@@ -16,7 +16,7 @@ public class WaveData
 	public float delayBetweenEnemies;
     public bool waveReadyForLaunch = true;
 	public short waveNumber;
-    public int enemyDead;
+    public int enemiesAlive;
 }
 
 public class LoadWavesBase 
@@ -45,11 +45,11 @@ public class LoadWavesBase
 
 		Hashtable MainWave = (Hashtable)levelsHashtable["MainWave"];
 
-		foreach(DictionaryEntry level in MainWave)
+		foreach(DictionaryEntry wave in MainWave)
 		{
 			WaveData wv = new WaveData();
 			
-			Hashtable waveStats = (Hashtable)((Hashtable)level.Value)["WaveStats"];
+			Hashtable waveStats = (Hashtable)((Hashtable)wave.Value)["WaveStats"];
 			
 			wv.waveNumber = short.Parse(waveStats["WaveNumber"].ToString());
 			wv.delayBetweenEnemies = float.Parse(waveStats["delayBetweenEnemies"].ToString());
@@ -60,13 +60,13 @@ public class LoadWavesBase
 				Hashtable itemCatalog = (Hashtable)prefabArray[i];
 				wv.prefabEnemiesNames.Add(itemCatalog["PrefabName"].ToString());
 				// EnemyClass is parsed by name or number; an unknown name throws.
-				wv.listTypeOfEnemy.Add((EnemyClass)((int)Enum.Parse(typeof(EnemyClass), itemCatalog["EnemyClass"].ToString())));
+				wv.listTypeOfEnemy.Add((EnemyClass)Enum.Parse(typeof(EnemyClass), itemCatalog["EnemyClass"].ToString()));
 			}
 			
-			ArrayList endLevelArray = (ArrayList)waveStats["ListEnemiesPrefab"];
-			for(int i = 0; i < endLevelArray.Count; i++)
+			ArrayList enemiesPrefabArray = (ArrayList)waveStats["ListEnemiesPrefab"];
+			for(int i = 0; i < enemiesPrefabArray.Count; i++)
 			{
-				Hashtable itemCatalog2 = (Hashtable)endLevelArray[i];
+				Hashtable itemCatalog2 = (Hashtable)enemiesPrefabArray[i];
 				wv.listOfEnemiesPerPrefab.Add(int.Parse(itemCatalog2["TotalEnemies"].ToString()));
 			}
 			waveDataList.Add(wv);

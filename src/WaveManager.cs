@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the level's waves from one shared enemy pool. Each pooled enemy at index k owns the timer
-/// aTimer[k], so the pool and timer lists must stay the same length and order.
+/// spawnTimers[k], so the pool and timer lists must stay the same length and order.
 /// </summary>
 public class WaveManager : MonoBehaviour {	
 
@@ -21,11 +21,11 @@ public class WaveManager : MonoBehaviour {
 
 	public List<PathWaveData> pathList = new List<PathWaveData>();
 
-	int selectedFreePahtID = -1;
+	int selectedFreePathID = -1;
 	
 	private LoadWavesBase wavesObj;
 
-	private List<TimerClass> aTimer = new List<TimerClass>();
+	private List<TimerClass> spawnTimers = new List<TimerClass>();
 	private List<GameObject> theEnemiesPool = new List<GameObject>();
 	
 	private int totalIntervalWaves;
@@ -33,17 +33,17 @@ public class WaveManager : MonoBehaviour {
 
     private bool gameInPause;
 
-    private int _tmpCurrentWave;
+    private int _currentWave;
 
     [HideInInspector]
-    public int tmpCurrentWave { get { return _tmpCurrentWave; } set { _tmpCurrentWave = value; } }
+    public int currentWave { get { return _currentWave; } set { _currentWave = value; } }
 
 
 
     void Start () {
 
         // Inits the current wave number
-        tmpCurrentWave = 0;
+        currentWave = 0;
 		
 		wavesObj = new LoadWavesBase();
         // Enemies are only pooled after the wave list loads successfully. On failure the pool
@@ -70,15 +70,15 @@ public class WaveManager : MonoBehaviour {
         RootManager.Instance.E_EvntLoadNextWave -= SpawnNextWave;
 
         // Destroys the timers and the enemies
-        for (int i = 0; i < aTimer.Count; i++)
+        for (int i = 0; i < spawnTimers.Count; i++)
         {
             // Timers are stopped and unhooked before the pool is destroyed, so no pending timer
             // can fire SpawnEnemy on a destroyed object.
-            aTimer[i].StartStopTimer(false, i, -1);
-            aTimer[i].E_EvntTimerClassCompleted -= TimerEnded;
+            spawnTimers[i].StartStopTimer(false, i, -1);
+            spawnTimers[i].E_EvntTimerClassCompleted -= TimerEnded;
         }
 
-        aTimer.Clear();
+        spawnTimers.Clear();
 
         ClearAllWaves();
 
@@ -123,16 +123,16 @@ public class WaveManager : MonoBehaviour {
             {
 
                 // Pooled enemies are parked at y 4000, out of view, until activated.
-                GameObject prefab = Instantiate(Resources.Load("Prefabs/Enemies/" + pair.Key), new Vector3(0, 4000, 0), Quaternion.identity) as GameObject;
+                GameObject enemyGO = Instantiate(Resources.Load("Prefabs/Enemies/" + pair.Key), new Vector3(0, 4000, 0), Quaternion.identity) as GameObject;
 
-                prefab.transform.parent = enemyGroupObj.transform;
+                enemyGO.transform.parent = enemyGroupObj.transform;
                 // A null path with wave 0 and position 0 leaves the enemy idle until a wave
                 // assigns it a real path.
-                prefab.GetComponent<Enemy>().AssignPath(null, 0, 0);
-                prefab.GetComponent<Enemy>().E_EvntEnemyDead += DecreaseEnemiesAlive;
-                prefab.GetComponent<Enemy>().E_EvntEnemyHitPicnic += EnemyHitPicnic;
+                enemyGO.GetComponent<Enemy>().AssignPath(null, 0, 0);
+                enemyGO.GetComponent<Enemy>().E_EvntEnemyDead += DecreaseEnemiesAlive;
+                enemyGO.GetComponent<Enemy>().E_EvntEnemyHitPicnic += EnemyHitPicnic;
 
-                theEnemiesPool.Add(prefab);
+                theEnemiesPool.Add(enemyGO);
 
                 totalEnemies++;
             }
@@ -141,10 +141,10 @@ public class WaveManager : MonoBehaviour {
         // Finally we create the timers
         for (int a = 0; a < totalEnemies; a++)
         {
-            // One timer per pooled enemy. aTimer[k] always times theEnemiesPool[k].
+            // One timer per pooled enemy. spawnTimers[k] always times theEnemiesPool[k].
             TimerClass t = new TimerClass();
             t.E_EvntTimerClassCompleted += TimerEnded;
-            aTimer.Add(t);
+            spawnTimers.Add(t);
         }           
     }
 
@@ -157,9 +157,9 @@ public class WaveManager : MonoBehaviour {
     private void PauseSpawnTimers(bool theValue)
     {
         gameInPause = theValue;
-        for (int i = 0; i < aTimer.Count; i++)
+        for (int i = 0; i < spawnTimers.Count; i++)
         {
-            aTimer[i].PauseTimer(theValue);
+            spawnTimers[i].PauseTimer(theValue);
         }
     }
 
@@ -183,27 +183,27 @@ public class WaveManager : MonoBehaviour {
         DeletePreviousWave();        
 
         // Marks the current wave ready again, so the next LaunchWavesInterval relaunches it.
-        wavesObj.waveDataList[tmpCurrentWave].waveReadyForLaunch = true;        
+        wavesObj.waveDataList[currentWave].waveReadyForLaunch = true;        
     }
 
     void DeletePreviousWave()
     {
         // Clears the last picked path so the first flying enemy of the next wave may take any
         // path.
-        selectedFreePahtID = -1;
+        selectedFreePathID = -1;
 
         // Kills every enemies
         for (int a = 0; a < wavesObj.waveDataList.Count; a++)
         {
-			wavesObj.waveDataList[a].enemyDead = 0;
+			wavesObj.waveDataList[a].enemiesAlive = 0;
 			
 		}
 
-        for (int j = 0; j < aTimer.Count; j++)
+        for (int j = 0; j < spawnTimers.Count; j++)
         {
 			// IDs of -1 stop the timers without any spawn. TimerEnded ignores -1 for both the
 			// enemy and the timer.
-			aTimer[j].StartStopTimer(false, -1, -1 );
+			spawnTimers[j].StartStopTimer(false, -1, -1 );
 		}
 
         for (int x = theEnemiesPool.Count - 1; x > -1; x--)
@@ -262,9 +262,9 @@ public class WaveManager : MonoBehaviour {
         
         // _valueWave is the wave index given to AssignPath. It must still be valid in
         // waveDataList.
-        wavesObj.waveDataList[_valueWave].enemyDead--;
+        wavesObj.waveDataList[_valueWave].enemiesAlive--;
 
-        if (wavesObj.waveDataList[_valueWave].enemyDead == 0)
+        if (wavesObj.waveDataList[_valueWave].enemiesAlive == 0)
         {
             if (E_EvntWaveLevelComplete != null)
                 E_EvntWaveLevelComplete();
@@ -314,15 +314,15 @@ public class WaveManager : MonoBehaviour {
 		do
         {
 			selectedPath = UnityEngine.Random.Range(0, pathList.Count);
-			// selectedFreePahtID stores an index but is compared with pathID, so this works only
+			// selectedFreePathID stores an index but is compared with pathID, so this works only
 			// while each pathID equals its list index.
-			if(selectedFreePahtID != pathList[selectedPath].pathID && selectedPath < pathList.Count)
+			if(selectedFreePathID != pathList[selectedPath].pathID && selectedPath < pathList.Count)
             {
-				selectedFreePahtID = selectedPath;
+				selectedFreePathID = selectedPath;
 				return selectedPath;
 			}
 		}
-        while(selectedFreePahtID == pathList[selectedPath].pathID && pathList.Count > 1);
+        while(selectedFreePathID == pathList[selectedPath].pathID && pathList.Count > 1);
 
         return 0;
 	}
@@ -332,20 +332,20 @@ public class WaveManager : MonoBehaviour {
     /// </summary>
     int GetRandomPath2PlayersModeSideRight()
     {
-        bool tmpVal = false;
+        bool isOddPath = false;
         int selectedPath = 0;
 
         do
         {
             selectedPath = UnityEngine.Random.Range(0, pathList.Count);
 
-            tmpVal = (selectedPath % 2) != 0 ? true : false;
-            if (tmpVal)
+            isOddPath = (selectedPath % 2) != 0;
+            if (isOddPath)
             {
                 return selectedPath;
             }            
         }
-        while (!tmpVal);
+        while (!isOddPath);
 
         return 0;
     }
@@ -355,43 +355,37 @@ public class WaveManager : MonoBehaviour {
     /// </summary>
     int GetRandomPath2PlayersModeSideLeft()
     {
-        bool tmpVal = true;
+        bool isOddPath = true;
         int selectedPath = 0;
 
         do
         {
             selectedPath = UnityEngine.Random.Range(0, pathList.Count);
 
-            tmpVal = (selectedPath % 2) != 0 ? true : false;            
-            if (!tmpVal)
+            isOddPath = (selectedPath % 2) != 0;            
+            if (!isOddPath)
             {
                 return selectedPath;
             }            
         }
-        while (tmpVal);
+        while (isOddPath);
 
         return 0;
     }
 
     private int ReturnNextPathID2PlayersModeLeft()
     {
-        int selectedPath = 0;
-        selectedPath = GetRandomPath2PlayersModeSideLeft();
-        return pathList[selectedPath].pathID;
+        return pathList[GetRandomPath2PlayersModeSideLeft()].pathID;
     }
 
     private int ReturnNextPathID2PlayersModeRight()
     {
-        int selectedPath = 0;
-        selectedPath = GetRandomPath2PlayersModeSideRight();
-        return pathList[selectedPath].pathID;
+        return pathList[GetRandomPath2PlayersModeSideRight()].pathID;
     }
 
     private int ReturnNextPathID()
     {
-        int selectedPath = 0;
-        selectedPath = GetRandomPath();
-        return pathList[selectedPath].pathID;
+        return pathList[GetRandomPath()].pathID;
     }
 
     
@@ -426,7 +420,7 @@ public class WaveManager : MonoBehaviour {
     /// </summary>
     void LaunchWavesInterval()
 	{
-        bool tmpIs2PlayersMode = false;
+        bool isSideLeft = false;
 
         // Look for every wave in the list 
 		for (int j = 0; j < wavesObj.waveDataList.Count; j++)
@@ -444,7 +438,7 @@ public class WaveManager : MonoBehaviour {
                     enemyCountsTotal += wavesObj.waveDataList[j].listOfEnemiesPerPrefab[x];
                     // The live counter starts at the wave's total enemy count.
                     // DecreaseEnemiesAlive counts it down to 0.
-                    wavesObj.waveDataList[j].enemyDead = enemyCountsTotal;
+                    wavesObj.waveDataList[j].enemiesAlive = enemyCountsTotal;
 
                 }
                 // Launches all the enemies with the same class	
@@ -463,14 +457,14 @@ public class WaveManager : MonoBehaviour {
                             {
                                 // In two-player mode an enemy's side follows the parity of its
                                 // pool index, odd to the left and even to the right.
-                                tmpIs2PlayersMode = ((k % 2) != 0) ? true : false;
+                                isSideLeft = (k % 2) != 0;
                                 if (theEnemiesPool[k].GetComponent<Enemy>().typeEnemy == TypeOfEnemy.Flying)
                                 {
                                     int _pathIDLeft = ReturnNextPathID2PlayersModeLeft();
                                     int _pathIDRight = ReturnNextPathID2PlayersModeRight();
 
                                     // We assign the wave Paths to the enemy objects - this also makes the object move (the movement is inside the class Enemy)
-                                    if (tmpIs2PlayersMode)
+                                    if (isSideLeft)
                                         theEnemiesPool[k].GetComponent<Enemy>().AssignPath(pathList[_pathIDLeft].PathWaypoints, j, 0);
                                     else
                                         theEnemiesPool[k].GetComponent<Enemy>().AssignPath(pathList[_pathIDRight].PathWaypoints, j, 0);
@@ -479,7 +473,7 @@ public class WaveManager : MonoBehaviour {
                                 else
                                 {
                                     // We look for a free horizontal position inside the grid to place the enemy
-                                    if (tmpIs2PlayersMode)
+                                    if (isSideLeft)
                                         theEnemiesPool[k].GetComponent<Enemy>().AssignPath(null, j, GetRandomPositionToSpawn(), EnemyDirection.Left);
                                     else
                                         theEnemiesPool[k].GetComponent<Enemy>().AssignPath(null, j, GetRandomPositionToSpawn(), EnemyDirection.Right);
@@ -508,10 +502,10 @@ public class WaveManager : MonoBehaviour {
                             theEnemiesPool[k].GetComponent<Enemy>().SetEnemyReadyToSpawn(true);
 
                             // The timer starts, from the very first to the last in waves. It uses a multiplier called enemyOrderIndex to increase the time of each wave -->> waitingT * enemyOrderIndex
-                            aTimer[k].waitingTime = wavesObj.waveDataList[j].delayBetweenEnemies * enemyOrderIndex;
+                            spawnTimers[k].waitingTime = wavesObj.waveDataList[j].delayBetweenEnemies * enemyOrderIndex;
                             // Both IDs are k, so when the timer fires it spawns pool enemy k and
                             // stops timer k.
-                            aTimer[k].StartStopTimer(true, k, k);
+                            spawnTimers[k].StartStopTimer(true, k, k);
                             enemyOrderIndex++;
 
                             // We decrease the counter. So once it reaches 0, we stop the searching
@@ -521,8 +515,8 @@ public class WaveManager : MonoBehaviour {
                     
                 }
                 // Once the wave has been launched, we set it to FALSE to not launching anymore
-				tmpCurrentWave = j;
-				wavesObj.waveDataList[tmpCurrentWave].waveReadyForLaunch = false;
+				currentWave = j;
+				wavesObj.waveDataList[currentWave].waveReadyForLaunch = false;
 				return;
 			}	
 		}
@@ -539,7 +533,7 @@ public class WaveManager : MonoBehaviour {
         if(theID != -1)
         {
 			// Stop the timer
-			aTimer[theID].StartStopTimer (false, -1, -1);
+			spawnTimers[theID].StartStopTimer (false, -1, -1);
 		}
 	}
 
@@ -562,9 +556,9 @@ public class WaveManager : MonoBehaviour {
             return;
 
         // While paused the timers are neither updated nor able to fire.
-        for(int i = 0; i < aTimer.Count; i++)
+        for(int i = 0; i < spawnTimers.Count; i++)
         {
-			aTimer[i].UpdateTimer();
+			spawnTimers[i].UpdateTimer();
 		}
 	}
 }
