@@ -48,7 +48,7 @@ public class Enemy : MonoBehaviour
 	public ParticleSystem deathParticleSystem;
 	public bool loopInPath = false;
 	
-	private EnemyDirection actualDirection;
+	private EnemyDirection currentDirection;
 	private EntityStates currentState;
 	private EnemyPlayerSide enemyPlayerSide = EnemyPlayerSide.Player1Side;
 	private bool endOfPath = true;
@@ -295,10 +295,10 @@ public class Enemy : MonoBehaviour
 		isAlive = false;
 		endOfPath = true;
 		wasKilled = false;
-		actualDirection = EnemyDirection.None;
+		currentDirection = EnemyDirection.None;
 		currentState = EntityStates.Idle;
 		ChangeAnimationState();
-		actualDirection = EnemyDirection.None;
+		currentDirection = EnemyDirection.None;
 		tr.position = new Vector3(0f, -4000, 0f);
 	}
 	
@@ -392,7 +392,7 @@ public class Enemy : MonoBehaviour
 		newposition.y = tr.position.y;
 		newposition.z = tr.position.z;
 		
-		switch(actualDirection)
+		switch(currentDirection)
 		{
 			case EnemyDirection.Left:
 				newposition.x -= movementSpeed * Time.deltaTime;
@@ -493,12 +493,12 @@ public class Enemy : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Returns true when result is not a multiple of theValue; with 4 and waveID 6 it returns true,
+	/// Returns true when number is not a multiple of divisor; with 4 and waveID 6 it returns true,
 	/// with 8 it returns false.
 	/// </summary>
-	bool IsEvenNumberOrOdd(int theValue , int result)
+	bool HasRemainder(int divisor, int number)
 	{ 
-		if ((result % theValue) == 0)
+		if ((number % divisor) == 0)
 		{
 			return false;
 		}
@@ -534,13 +534,13 @@ public class Enemy : MonoBehaviour
 			// any other start walks right on Player2's side.
 			if( assignedPathWP.GetNextWaypointByID(0).position.x >= 480f)
 			{
-				actualDirection = EnemyDirection.Left;
+				currentDirection = EnemyDirection.Left;
 				enemyPlayerSide = EnemyPlayerSide.Player1Side;
 				newrotation.y = 0f;
 			}
 			else
 			{
-				actualDirection = EnemyDirection.Right;
+				currentDirection = EnemyDirection.Right;
 				enemyPlayerSide = EnemyPlayerSide.Player2Side;
 				newrotation.y = 180f;
 			}
@@ -594,11 +594,11 @@ public class Enemy : MonoBehaviour
 				switch (randomPos)
 				{
 					case 0:
-						actualDirection = EnemyDirection.Right;
+						currentDirection = EnemyDirection.Right;
 						enemyPlayerSide = EnemyPlayerSide.Player2Side;
 					break;
 					case 1:
-						actualDirection = EnemyDirection.Left;
+						currentDirection = EnemyDirection.Left;
 						enemyPlayerSide  = EnemyPlayerSide.Player1Side;
 					break;
 					default:
@@ -607,16 +607,16 @@ public class Enemy : MonoBehaviour
 			}
 			else if (enemyDirection == EnemyDirection.Left)
 			{
-				actualDirection = EnemyDirection.Left;
+				currentDirection = EnemyDirection.Left;
 				enemyPlayerSide = EnemyPlayerSide.Player1Side;
 			}
 			else
 			{
-				actualDirection = EnemyDirection.Right;
+				currentDirection = EnemyDirection.Right;
 				enemyPlayerSide = EnemyPlayerSide.Player2Side;
 			}
 
-			switch(actualDirection)
+			switch(currentDirection)
 			{
 				case EnemyDirection.Left: 
 					newposition.x = 520f; //new position.
@@ -639,8 +639,8 @@ public class Enemy : MonoBehaviour
 	
 	public void ActivateEnemy()
 	{
-		int upperLimitChangeSpeed;
 		int lowerLimitChangeSpeed;
+		int upperLimitChangeSpeed;
 		int newSpeed;
 		
 		switch (typeEnemy)
@@ -649,7 +649,7 @@ public class Enemy : MonoBehaviour
 			{
 				// Waves whose number is not a multiple of 4 get 10 more max health; the raise
 				// accumulates every time the enemy is reused.
-				if (IsEvenNumberOrOdd(4, waveID) == true)
+				if (HasRemainder(4, waveID))
 				{
 					healthEnemy.SetNewHealth(healthEnemy.health + 10);
 				}
@@ -658,20 +658,20 @@ public class Enemy : MonoBehaviour
 			case TypeOfEnemy.Ground:
 			{
 				//then we set speed...
-				upperLimitChangeSpeed = 10;
-				lowerLimitChangeSpeed = 15;
+				lowerLimitChangeSpeed = 10;
+				upperLimitChangeSpeed = 15;
 				newSpeed = 0;
 				
-				if (IsEvenNumberOrOdd(4, waveID) == true)
+				if (HasRemainder(4, waveID))
 				{
 					// Random.Next excludes the upper bound, so these waves get speed 10 to 15 and
 					// the others 10 to 14.
-					newSpeed = RootManager.Instance.randomGenerator.Next(upperLimitChangeSpeed, lowerLimitChangeSpeed + 1);
+					newSpeed = RootManager.Instance.randomGenerator.Next(lowerLimitChangeSpeed, upperLimitChangeSpeed + 1);
 					healthEnemy.SetNewHealth(healthEnemy.health + 10);
 				}
 				else
 				{
-					newSpeed = RootManager.Instance.randomGenerator.Next(upperLimitChangeSpeed, lowerLimitChangeSpeed);
+					newSpeed = RootManager.Instance.randomGenerator.Next(lowerLimitChangeSpeed, upperLimitChangeSpeed);
 				}
 				
 				movementSpeed = newSpeed;
