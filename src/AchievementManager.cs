@@ -11,12 +11,12 @@ public class AchievementManager
 {
 	#region private variables 
 
-	private bool UnlockAchievement = false;
+	private bool isDrawingAchievement = false;
 	private string localizedString;
 	private AudioClip soundAchievements;
 	private bool achievementUnlocked;
 	private float timeleft = 3f;
-	private int NumberAchievementTmp = -1;
+	private int pendingAchievementNumber = -1;
 	private TimerClass checkIntervalTimer = new TimerClass();
 	
 	private GameUI gameUI;
@@ -85,17 +85,17 @@ public class AchievementManager
 		}
 
 		string json = text.text;
-		Hashtable eachTextHashtable = (Hashtable)MiniJSON.jsonDecode(json);
-		Hashtable achievementSelected = (Hashtable)eachTextHashtable["AchievementsList"];
+		Hashtable achievementsHashtable = (Hashtable)MiniJSON.jsonDecode(json);
+		Hashtable achievementsList = (Hashtable)achievementsHashtable["AchievementsList"];
 		
-		foreach(DictionaryEntry level in achievementSelected)
+		foreach(DictionaryEntry entry in achievementsList)
 		{
-			Hashtable levelData = (Hashtable)((Hashtable)level.Value)["AchievementProperties"];
+			Hashtable properties = (Hashtable)((Hashtable)entry.Value)["AchievementProperties"];
 			AchievementsOffline ach = new AchievementsOffline();	
-			ach.theID = int.Parse(levelData["id"].ToString());
-			ach.theTitle = levelData["TitleToRead"].ToString();
-			ach.theDescription = levelData["Description"].ToString(); 
-			ach.theImagePath = levelData["ImageName"].ToString();
+			ach.theID = int.Parse(properties["id"].ToString());
+			ach.theTitle = properties["TitleToRead"].ToString();
+			ach.theDescription = properties["Description"].ToString(); 
+			ach.theImagePath = properties["ImageName"].ToString();
 			ach.unlocked  = 0;
 			achievementOffline.Add(ach);
 			ach = null;
@@ -119,18 +119,18 @@ public class AchievementManager
 			UpdateAchievementsLanguage();
 
 			string json = text.text;
-			Hashtable eachTextHashtable = (Hashtable)MiniJSON.jsonDecode(json);
-			Hashtable achievementSelected = (Hashtable)eachTextHashtable["AchievementsList"];
+			Hashtable achievementsHashtable = (Hashtable)MiniJSON.jsonDecode(json);
+			Hashtable achievementsList = (Hashtable)achievementsHashtable["AchievementsList"];
 				
 			int internalCount = 0;
-			foreach(DictionaryEntry level in achievementSelected)
+			foreach(DictionaryEntry entry in achievementsList)
 			{
-				Hashtable levelData = (Hashtable)((Hashtable)level.Value)["AchievementProperties"];	
+				Hashtable properties = (Hashtable)((Hashtable)entry.Value)["AchievementProperties"];	
 				AchievementsOffline ach = new AchievementsOffline();	
 				//validate the id first:
-				ach.theID = int.Parse(levelData["id"].ToString());
-				ach.theTitle = levelData["TitleToRead"].ToString();
-				ach.theDescription = levelData["Description"].ToString(); 
+				ach.theID = int.Parse(properties["id"].ToString());
+				ach.theTitle = properties["TitleToRead"].ToString();
+				ach.theDescription = properties["Description"].ToString(); 
 				//validate that the ID is the same as the one recollected	
 				if (achievementOffline[internalCount].theID == ach.theID)
 				{
@@ -160,7 +160,7 @@ public class AchievementManager
 		// Timer object ID 2 posts the held unlock and saves it; other IDs try the delayed path.
 		if (theObjectID == 2)
 		{
-			AchievementUnlock(NumberAchievementTmp);
+			AchievementUnlock(pendingAchievementNumber);
 			RootManager.Instance.SavePreferences();
 		}
 		else
@@ -195,7 +195,7 @@ public class AchievementManager
 	{
 		// Only the latest requested number is kept, so several unlocks during one popup leave just
 		// the last one pending.
-		NumberAchievementTmp = number;
+		pendingAchievementNumber = number;
 		if(!achievementUnlocked)
 		{
 			achievementUnlocked = true;
@@ -211,24 +211,24 @@ public class AchievementManager
 	
 	public void HideDrawAchievement()
 	{
-		UnlockAchievement = false;
+		isDrawingAchievement = false;
 		timeleft = 3f;
 		gameUI.HideDrawAchievement();
 	}
 	
-	public void DrawAchievement(string text11, string text22)
+	public void DrawAchievement(string textTitle, string textMsg)
 	{
 		SoundManager.instance.PlaySound(soundAchievements, 0.7f);
 		
-		UnlockAchievement = true;
-		gameUI.DrawAchievement(text11, text22);
+		isDrawingAchievement = true;
+		gameUI.DrawAchievement(textTitle, textMsg);
 	}
 
 	public void Update()
 	{
 		checkIntervalTimer.UpdateTimer();
 		
-		if (UnlockAchievement)
+		if (isDrawingAchievement)
 		{
 			timeleft -= Time.deltaTime;	
 		}

@@ -68,28 +68,28 @@ public class AchievementsUI : MonoBehaviour {
 		// achievementOffline. The update methods rely on this order.
 		foreach (AchievementsOffline theData in RootManager.Instance.logroMngr.achievementOffline) 
 		{		 
-			GameObject tmpGO = Instantiate(templateAchievementGO) as GameObject;
-            tmpGO.transform.parent = rootItemsListGO.transform;
-            tmpGO.transform.localPosition = new Vector3(0, 0, -0.1f);
-            tmpGO.transform.localScale = Vector3.one;
+			GameObject achievementGO = Instantiate(templateAchievementGO) as GameObject;
+            achievementGO.transform.parent = rootItemsListGO.transform;
+            achievementGO.transform.localPosition = new Vector3(0, 0, -0.1f);
+            achievementGO.transform.localScale = Vector3.one;
             
             // Achievement Icon
-            Transform findObjTransform = tmpGO.transform.FindChild("Icon");
+            Transform findObjTransform = achievementGO.transform.FindChild("Icon");
             findObjTransform.GetComponent<UISprite>().spriteName = theData.theImagePath;
 
             //check if achievement unlocked
             if(theData.unlocked != 0)
             {
                 // Lock icon
-                findObjTransform = tmpGO.transform.FindChild("IconLock");
+                findObjTransform = achievementGO.transform.FindChild("IconLock");
                 findObjTransform.gameObject.active = false;
             }
 
             // Description label
-            findObjTransform = tmpGO.transform.FindChild("Label");
+            findObjTransform = achievementGO.transform.FindChild("Label");
             findObjTransform.GetComponent<UILabel>().text = theData.theDescription;
 
-            achievementsGOList.Add(tmpGO);
+            achievementsGOList.Add(achievementGO);
 		}
 	}
 
