@@ -84,7 +84,7 @@ public class LanguageManager{
 			var entry = (Hashtable)item.Value;
 			
 			string _textToRead = (string)entry["StringToRead"];
-			dictionary_data.Add(item.Key.ToString(),_textToRead.ToString());
+			dictionary_data.Add(item.Key.ToString(),_textToRead);
 		}
 		
 		Resources.UnloadUnusedAssets();		

@@ -91,15 +91,15 @@ public class ScoresUI : MonoBehaviour
     void UpdateScoreList()
     {
         score1Lbl.text = RootManager.Instance.scoreTableMngr.GetTable()[0].score.ToString();
-        score1NameLbl.text = RootManager.Instance.scoreTableMngr.GetTable()[0].name.ToString();
+        score1NameLbl.text = RootManager.Instance.scoreTableMngr.GetTable()[0].name;
         score2Lbl.text = RootManager.Instance.scoreTableMngr.GetTable()[1].score.ToString();
-        score2NameLbl.text = RootManager.Instance.scoreTableMngr.GetTable()[1].name.ToString();
+        score2NameLbl.text = RootManager.Instance.scoreTableMngr.GetTable()[1].name;
         score3Lbl.text = RootManager.Instance.scoreTableMngr.GetTable()[2].score.ToString();
-        score3NameLbl.text = RootManager.Instance.scoreTableMngr.GetTable()[2].name.ToString();
+        score3NameLbl.text = RootManager.Instance.scoreTableMngr.GetTable()[2].name;
         score4Lbl.text = RootManager.Instance.scoreTableMngr.GetTable()[3].score.ToString();
-        score4NameLbl.text = RootManager.Instance.scoreTableMngr.GetTable()[3].name.ToString();
+        score4NameLbl.text = RootManager.Instance.scoreTableMngr.GetTable()[3].name;
         score5Lbl.text = RootManager.Instance.scoreTableMngr.GetTable()[4].score.ToString();
-        score5NameLbl.text = RootManager.Instance.scoreTableMngr.GetTable()[4].name.ToString();
+        score5NameLbl.text = RootManager.Instance.scoreTableMngr.GetTable()[4].name;
     }
 
     void OpenLeaderBoards()

@@ -68,7 +68,7 @@ public class SoundManager : MonoBehaviour
 		// A clip whose name is already registered keeps its first volume and loop settings.
 		if(!m_audio_player.ContainsKey(clip.name))
 		{
-			AudioSource mAudio = new AudioSource();
+			AudioSource mAudio;
 			GameObject gameObject = new GameObject(string.Format("Audio2D_{0}", clip.name));
 			gameObject.transform.position = Vector3.zero;
 			mAudio = (AudioSource)gameObject.AddComponent(typeof(AudioSource));
