@@ -239,9 +239,9 @@ public class MenuUI : MonoBehaviour
     /*
      * Enable and Disable UI buttons
      * */
-    void ActivateMenu(bool activeorFalse)
+    void ActivateMenu(bool activate)
     {
-        if (activeorFalse)
+        if (activate)
         {
             // The offset is 1.5 times ScreenSize.CalculateScreenSize(). For example, a value of
             // 800 gives a start at x = 1200, fully off screen.

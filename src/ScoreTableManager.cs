@@ -52,7 +52,7 @@ public class ScoreTableManager {
 		scoreTable.Reverse();
 	}
 
-		private int FindMaxValue<T>(List<T> list, Converter<T, int> theMaxValue)
+		private int FindMaxValue<T>(List<T> list, Converter<T, int> getValue)
 	{
 
 		
@@ -62,7 +62,7 @@ public class ScoreTableManager {
 		{ 
 			T item = list[i];
 			
-			int value = theMaxValue(item);
+			int value = getValue(item);
 			if (value > maxValue)
 				maxValue = value;
 		}

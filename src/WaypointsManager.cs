@@ -6,7 +6,7 @@ public class WaypointsManager : MonoBehaviour
     public bool invertPath;
     public bool showDebugPath;
 
-    List<Transform> nextWp = new List<Transform>();
+    List<Transform> waypoints = new List<Transform>();
     public Color lineColor = Color.red;
 
     void Awake()
@@ -19,7 +19,7 @@ public class WaypointsManager : MonoBehaviour
         {
             Transform theTransform = transform.GetChild(i);
             theTransform.gameObject.name = nameID.ToString(); // Names the transform
-            nextWp.Add(theTransform); // Adds each transform to the list. This is useful later on to invert the path.
+            waypoints.Add(theTransform); // Adds each transform to the list. This is useful later on to invert the path.
             
             nameID++;
         }
@@ -27,7 +27,7 @@ public class WaypointsManager : MonoBehaviour
         if (invertPath)
         {
             // If True from the game view, this Invert Path Code fully reverses the waypoint transformations.
-            nextWp.Reverse();
+            waypoints.Reverse();
         }
 		
 		
@@ -38,12 +38,12 @@ public class WaypointsManager : MonoBehaviour
     public Transform GetNextWaypointByID(int indexPosition)
     {    
         // No bounds check. The index must be in 0 to ReturnPathLength()-1.
-        return nextWp[indexPosition];
+        return waypoints[indexPosition];
     }
 
     public int ReturnPathLength()
     {
-        return nextWp.Count;
+        return waypoints.Count;
     }
 
     /// <summary>
@@ -53,6 +53,6 @@ public class WaypointsManager : MonoBehaviour
     public void ReversePath()
     {
         invertPath = true;
-        nextWp.Reverse();
+        waypoints.Reverse();
     }
 }
