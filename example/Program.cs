@@ -1,4 +1,4 @@
-// The start: plays the engine's part for the game's scripts. It loads the Boot scene, then reads the
+// The host: plays the engine's part for the game's scripts. It loads the Boot scene, then reads the
 // player's input line by line from standard input and runs the frames, and `show` prints the screen
 // as text on standard output. The engine's log goes to standard error.
 using System;

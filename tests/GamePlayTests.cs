@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class GameJobsTests : GameTest
+public class GamePlayTests : GameTest
 {
 	[Fact]
 	public void WavesBeginAfterGetReadyAndSendTheirEnemiesOneAfterAnother()

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class SlipTests : GameTest
+public class RegressionTests : GameTest
 {
 	[Fact]
 	public void ASecondGameStartsFromZero()

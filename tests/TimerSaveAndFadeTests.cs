@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class OwnTypesTests : GameTest
+public class TimerSaveAndFadeTests : GameTest
 {
 	[Fact]
 	public void TimerFiresWithItsIdsOnceItsTimeIsReachedAndNotWhilePaused()
