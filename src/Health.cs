@@ -46,7 +46,6 @@ public class Health : MonoBehaviour
 		if (_health <= 0 && !isDead)
 		{
 			isDead = true;
-			_health = 0;
 			if (E_EvntNoHealth != null)
 			{
 				E_EvntNoHealth();
